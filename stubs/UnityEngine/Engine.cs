@@ -127,7 +127,12 @@ namespace UnityEngine {
 				return null;
 			}
 		}
-		static void Fail(Exception e) {
+		/// <summary>動いているカメラ(プレイヤー用)</summary>
+		public static Camera[] Cameras() {
+			return components.OfType<Camera>().Where(c => c && c.isActiveAndEnabled).ToArray();
+		}
+		/// <summary>例外を記録して続ける(Unityと同じ)</summary>
+		public static void Fail(Exception e) {
 			Errors.Add(e.ToString());
 			Console.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", e.StackTrace.Split('\n').Take(4)));
 		}
@@ -160,8 +165,10 @@ namespace UnityEngine {
 			}
 			if(obj is GameObject) {
 				var go = (GameObject)obj;
-				foreach(Component c in go.GetComponentsInChildren<Component>(true)) {
-					DestroyNow(c);
+				foreach(Component c in go.components.ToArray()) {
+					if(!(c is Transform)) {
+						DestroyNow(c);
+					}
 				}
 				foreach(Transform child in go.transform.children.ToArray()) {
 					DestroyNow(child.gameObject);
@@ -172,6 +179,7 @@ namespace UnityEngine {
 					go.scene.info.roots.Remove(go);
 				}
 				go.destroyed = true;
+				go.transform.destroyed = true;
 			} else if(obj is Transform) {
 				DestroyNow(((Component)obj).gameObject);
 			} else {

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine {
@@ -83,6 +84,9 @@ namespace UnityEngine {
 			}
 			return go;
 		}
+		public static T[] FindObjectsOfType<T>() where T : Object {
+			return Engine.components.Where(c => c is T && c && c.gameObject.activeInHierarchy).Cast<T>().ToArray();
+		}
 		public static T FindObjectOfType<T>() where T : Object {
 			foreach(Component c in Engine.components) {
 				if(c is T && c && c.gameObject.activeInHierarchy) {
@@ -139,6 +143,9 @@ namespace UnityEngine {
 				}
 			}
 			return null;
+		}
+		public T[] GetComponents<T>() {
+			return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 		}
 		public T GetComponentInChildren<T>() {
 			return GetComponentInChildren<T>(false);

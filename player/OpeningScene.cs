@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// オープニングのシーン
+/// </summary>
+public static class OpeningScene {
+	public static void Create() {
+		Scenes.Audio();
+		Scenes.UICamera(null);
+		GameObject root = Build.Obj("UI Root", null, 200f, 0f);
+		root.layer = 5;
+		Build.Add<Opening>(root);
+		GameObject body = Build.Obj("Body", root.transform, 0f, 0f);
+		var pages = new List<TweenAlpha>();
+		for(int i = 1; i <= 3; i++) {
+			GameObject page = Build.Obj("Page" + i, body.transform, 0f, 0f);
+			Build.Add<UILabel>(page).text = "（" + i + "ページ目）";
+			TweenAlpha tween = Build.Add<TweenAlpha>(page);
+			tween.from = 0f;
+			pages.Add(tween);
+		}
+		var opening = Build.Add<UIOpening>(root);
+		Build.Set(opening, "body", body);
+		Build.Set(opening, "nextbutton", Scenes.Button("NextButton", root.transform, 2f, -4f, false, "次へ"));
+		Build.Set(opening, "skipbutton", Scenes.Button("SkipButton", root.transform, -2f, -4f, false, "スキップ"));
+		Build.Set(opening, "pages", pages);
+		Build.Add<StartTrigger>(root).onstart = opening.EventStart;
+	}
+}

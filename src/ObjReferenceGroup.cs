@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// ゲームオブジェクト参照
+/// </summary>
+public class ObjReferenceGroup : MonoBehaviour {
+}

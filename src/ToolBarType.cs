@@ -1,0 +1,10 @@
+namespace UI {
+	/// <summary>
+	/// ツールバーの種類
+	/// </summary>
+	public enum ToolBarType {
+		All,
+		Top,
+		Bottom
+	}
+}
