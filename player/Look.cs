@@ -19,7 +19,7 @@ public static class Look {
 			text.AppendLine("items: " + string.Join(", ", manager.GetItem.GetSlots.Select(slot => slot.tag + (slot.isframe ? " (used)" : ""))));
 		}
 		foreach(Component c in Object.FindObjectsOfType<Component>()) {
-			string shown = c is UILabel ? ((UILabel)c).text : (c is TextMesh ? ((TextMesh)c).text : "");
+			string shown = c is UILabel && ((UILabel)c).alpha > 0f ? ((UILabel)c).text : (c is TextMesh ? ((TextMesh)c).text : "");
 			if(shown != "") {
 				text.AppendLine(c.name + ": " + shown.Replace("\n", "\\n"));
 			}

@@ -10,21 +10,25 @@ public static class OpeningScene {
 		Scenes.UICamera(null);
 		GameObject root = Build.Obj("UI Root", null, 200f, 0f);
 		root.layer = 5;
-		Build.Add<Opening>(root);
+
 		GameObject body = Build.Obj("Body", root.transform, 0f, 0f);
 		var pages = new List<TweenAlpha>();
 		for(int i = 1; i <= 3; i++) {
 			GameObject page = Build.Obj("Page" + i, body.transform, 0f, 0f);
-			Build.Add<UILabel>(page).text = "（" + i + "ページ目）";
+			UILabel label = Build.Add<UILabel>(page);
+			label.text = "（" + i + "ページ目）";
+			label.alpha = 0f;
 			TweenAlpha tween = Build.Add<TweenAlpha>(page);
 			tween.from = 0f;
 			pages.Add(tween);
 		}
-		var opening = Build.Add<UIOpening>(root);
+		GameObject go = Build.Obj("UIOpening", root.transform, 0f, 0f);
+		Build.Add<Opening>(go);
+		var opening = Build.Add<UIOpening>(go);
 		Build.Set(opening, "body", body);
 		Build.Set(opening, "nextbutton", Scenes.Button("NextButton", root.transform, 2f, -4f, false, "次へ"));
 		Build.Set(opening, "skipbutton", Scenes.Button("SkipButton", root.transform, -2f, -4f, false, "スキップ"));
 		Build.Set(opening, "pages", pages);
-		Build.Add<StartTrigger>(root).onstart = opening.EventStart;
+		Build.Add<StartTrigger>(go).onstart = opening.EventStart;
 	}
 }

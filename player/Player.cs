@@ -18,13 +18,12 @@ public static class Player {
 			Command(line);
 		}
 	}
-	/// <summary>シーンから始める</summary>
+	/// <summary>シーンから始める(読み込みは最初のフレームなので、その前の prefs が効く)</summary>
 	public static void Start(string scene) {
 		Engine.Reset();
 		finger = null;
 		Scenes.Register();
 		SceneManager.LoadScene(scene);
-		Engine.Frame();
 	}
 	/// <summary>命令を1つ実行</summary>
 	public static void Command(string line) {
