@@ -8,16 +8,31 @@ using EscapeSystem;
 /// XMLデータの読み込み
 /// </summary>
 public static class LoadXmlUtility {
+	private static TextDataAsset textdataasset;
 	/// <summary>
-	/// 読み込んだセリフのデータ
+	/// 読み込んだセリフのデータ（まだなら読み込む）
 	/// </summary>
-	public static TextDataAsset GetTextDataAsset { get; private set; }
+	public static TextDataAsset GetTextDataAsset {
+		get {
+			if(textdataasset == null) {
+				Load();
+			}
+			return textdataasset;
+		}
+	}
 	/// <summary>
 	/// Resources/TextDataを読み込む
 	/// </summary>
 	public static IEnumerator ILoad() {
+		Load();
+		yield break;
+	}
+	/// <summary>
+	/// Resources/TextDataを読み込んで持つ
+	/// </summary>
+	private static void Load() {
 		XElement root = XElement.Parse(Resources.Load<TextAsset>("TextData").text);
-		GetTextDataAsset = new TextDataAsset(root.Elements("level").ToDictionary(level => (string)level.Attribute("name"), level => new TextDataAsset.LevelData {
+		textdataasset = new TextDataAsset(root.Elements("level").ToDictionary(level => (string)level.Attribute("name"), level => new TextDataAsset.LevelData {
 			textdatas = level.Elements("call").Select(call => new TextDataAsset.TextData {
 				call = (string)call.Attribute("name"),
 				dataobjs = call.Elements("data").Select(data => new TextDataAsset.DataObj {
@@ -26,6 +41,5 @@ public static class LoadXmlUtility {
 				}).ToList()
 			}).ToList()
 		}));
-		yield break;
 	}
 }
