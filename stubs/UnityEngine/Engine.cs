@@ -77,7 +77,7 @@ namespace UnityEngine {
 				}
 			}
 			foreach(Coroutine routine in routines.ToArray()) {
-				if(!routine.done && routine.Ready()) {
+				if(!routine.done && routine.frame != Time.frameCount && routine.Ready()) {
 					Step(routine);
 				}
 			}
@@ -264,6 +264,8 @@ namespace UnityEngine {
 		internal object wait;
 		internal float until;
 		internal bool done;
+		/// <summary>始まったフレーム(そのフレームでは進めない)</summary>
+		internal int frame = Time.frameCount;
 		internal Coroutine(Component owner, IEnumerator routine) {
 			this.owner = owner;
 			stack.Push(routine);
