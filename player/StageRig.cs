@@ -63,6 +63,18 @@ public static class StageRig {
 		Build.Set(trigger, "tapprefab", tap);
 	}
 	/// <summary>
+	/// ステージのシーン共通の部品: 音、広告、マネージャー(StageRig と StageBehavior つき)。ステージの部品を返す
+	/// </summary>
+	public static T Stage<T>(string[] bgs, string[] ups, string[] items) where T : BaseGameManager {
+		Scenes.Audio();
+		Build.Add<AdManager>(Build.Obj("AdManager", null, 0f, 0f));
+		Build.Add<AdInterstitial>(Build.Obj("AdInterstitial", null, 0f, 0f));
+		GameObject manager = Build.Obj("Manager", null, 0f, 0f);
+		Create(manager, bgs, ups, items);
+		Build.Set(Build.Add<StageBehavior>(manager), "movecolor", Color.black);
+		return Build.Add<T>(manager);
+	}
+	/// <summary>
 	/// group (背景タグ、アップのタグ、アイテムのタグ)にタップできるオブジェクトを置く。
 	/// ontap は指を離した時に呼ばれる(null なら押しても何もしない)
 	/// </summary>
