@@ -8,14 +8,10 @@ using GameExtention;
 /// </summary>
 public static class Stage01Scene {
 	public static void Create() {
-		Scenes.Audio();
-		Build.Add<AdManager>(Build.Obj("AdManager", null, 0f, 0f));
-		Build.Add<AdInterstitial>(Build.Obj("AdInterstitial", null, 0f, 0f));
-		GameObject m = Build.Obj("Manager", null, 0f, 0f);
-		StageRig.Create(m, new[] { "客室/客室", "列車/廊下右", "列車/食堂" },
+		var st = StageRig.Stage<Stage01>(new[] { "客室/客室", "列車/廊下右", "列車/食堂" },
 			new[] { "客室の窓", "客室の椅子の下", "客室のドア", "廊下の絵画", "廊下の絵画の拡大", "他の客室" }, new[] { "コイン", "レンチ" });
-		var st = Build.Add<Stage01>(m);
-		var sb = Build.Add<StageBehavior>(m);
+		var sb = st.GetComponent<StageBehavior>();
+		GameObject m = st.gameObject;
 		TweenScrew screw = null;
 		// 背景のタップできるもの: 置き場、名前、x、y、幅、高さ、タップの処理
 		var objs = new Dictionary<string, BgObjEvent>();
@@ -57,18 +53,16 @@ public static class Stage01Scene {
 		Build.Set(st, "train_anima", Build.Add<Animator>(Build.Obj("Train", m.transform, 0f, 0f)));
 		// ネジは2回のタップで回る
 		screw = Build.Add<TweenScrew>(objs["Screw"].gameObject);
-		Build.Set(screw, "tweens", new List<UITweener> { Tween(objs["Screw"], 0f, 0.1f, 0.3f), Tween(objs["Screw"], 0.1f, 0.2f, 0.3f) });
+		Build.Set(screw, "tweens", new List<UITweener> { StageRig.Slide(objs["Screw"], 0f, 0.1f, 0.3f), StageRig.Slide(objs["Screw"], 0f, 0.2f, 0.3f) });
 		Build.Set(st, "screw", screw);
 		// つっかえ棒は上へ動きながら消える
-		Tween(objs["Stoper"], 0f, 1f, 0.5f);
+		StageRig.Slide(objs["Stoper"], 0f, 1f, 0.5f);
 		TweenAlpha fade = Build.Add<TweenAlpha>(objs["Stoper"].gameObject);
 		fade.to = 0f;
 		fade.duration = 0.5f;
 		Build.Set(st, "stoper", new TweenObj(objs["Stoper"]));
 		// ドアは横へ開き、開き終わるとクリア
-		TweenPosition door = Build.Add<TweenPosition>(objs["RoomDoor"].gameObject);
-		door.from = door.to = objs["RoomDoor"].transform.localPosition;
-		door.to.x -= 0.8f;
+		TweenPosition door = StageRig.Slide(objs["RoomDoor"], -0.8f, 0f, 1f);
 		door.AddOnFinished(st.RoomDoorTweenFinish);
 		Build.Set(st, "roomdoor", door);
 		TweenAlpha opfader = Build.Add<TweenAlpha>(Build.Obj("OpFader", m.transform, 0f, 0f));
@@ -78,14 +72,5 @@ public static class Stage01Scene {
 		SpriteRenderer light = Build.Sprite(Build.Obj("Light", m.transform, 0f, 0f), 6f, 10f);
 		light.enabled = false;
 		Build.Set(st, "light", light);
-	}
-	/// <summary>obj を y に dy1 から dy2 だけずらすトゥイーン</summary>
-	static TweenPosition Tween(BgObjEvent obj, float dy1, float dy2, float time) {
-		TweenPosition tween = Build.Add<TweenPosition>(obj.gameObject);
-		tween.from = tween.to = obj.transform.localPosition;
-		tween.from.y += dy1;
-		tween.to.y += dy2;
-		tween.duration = time;
-		return tween;
 	}
 }

@@ -8,10 +8,9 @@ using GameExtention;
 /// </summary>
 public static class Stage02Scene {
 	/// <summary>文字ロックのボタンが順に出す文字</summary>
-	const string letters = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 
 	public static void Create() {
-		Stage02 stage = Stage<Stage02>(new[] { "列車/廊下右", "列車/食堂" }, new[] { "廊下の絵画の拡大", "入力装置拡大" }, new[] { "瓶", "布", "濡らした布", "虫眼鏡" });
+		Stage02 stage = StageRig.Stage<Stage02>(new[] { "列車/廊下右", "列車/食堂" }, new[] { "廊下の絵画の拡大", "入力装置拡大" }, new[] { "瓶", "布", "濡らした布", "虫眼鏡" });
 		StageBehavior behavior = stage.GetComponent<StageBehavior>();
 		var item = new Stage02.Item();
 		item.bottle = StageRig.Obj("食堂", "Bottle", -1f, 1f, 1f, 1f, stage.OnGetBottole);
@@ -26,7 +25,7 @@ public static class Stage02Scene {
 		Build.Sprite(Build.Obj("Flame", body.transform, 0f, 0.5f), 1f, 1f);
 		fire.bodys = new List<BgObjEvent> { body, StageRig.Obj("廊下右", "Fire2", 0f, -1.5f, 1f, 1f, stage.OnFire) };
 		BgObjEvent cloth = StageRig.Obj("廊下右", "BurntCloth", 1.2f, -1.5f, 1f, 1f, stage.OnFireEventCloth);
-		Slide(cloth, 0f, 1f, 0.5f);
+		StageRig.Slide(cloth, 0f, 1f, 0.5f);
 		TweenAlpha fade = Build.Add<TweenAlpha>(cloth.gameObject);
 		fade.from = 1f;
 		fade.to = 0f;
@@ -34,57 +33,13 @@ public static class Stage02Scene {
 		cloth.IsActive = false;
 		fire.cloth = new TweenObj(cloth);
 		BgObjEvent charcoal = StageRig.Obj("廊下右", "Charcoal", -1.2f, -0.3f, 1f, 0.6f, stage.OnCharcoal);
-		Slide(charcoal, -0.8f, 0f, 0.5f);
+		StageRig.Slide(charcoal, -0.8f, 0f, 0.5f);
 		fire.charcoal = new TweenObj(charcoal);
 		Build.Set(stage, "fire", fire);
 
 		StageRig.Obj("廊下右", "Picture", 0f, 2.5f, 1.5f, 1f, stage.OnPicture);
 		BgObjEvent door = StageRig.Obj("廊下右", "Door", 1.8f, 0.5f, 1f, 2f, () => behavior.OnBgUpShow("入力装置拡大"));
-		Build.Set(stage, "door", Slide(door, 1.2f, 0f, 1f));
-		Build.Set(stage, "doorlock", Lock("入力装置拡大", 4));
-	}
-	/// <summary>
-	/// ステージの共通部分: 音、広告、manager (StageRig、StageBehavior、ステージ T)
-	/// </summary>
-	public static T Stage<T>(string[] bgs, string[] ups, string[] items) where T : BaseGameManager {
-		Scenes.Audio();
-		Build.Add<AdManager>(Build.Obj("AdManager", null, 0f, 0f));
-		Build.Add<AdInterstitial>(Build.Obj("AdInterstitial", null, 0f, 0f));
-		GameObject manager = Build.Obj("GameManager", null, 0f, 0f);
-		StageRig.Create(manager, bgs, ups, items);
-		Build.Set(Build.Add<StageBehavior>(manager), "movecolor", Color.black);
-		return Build.Add<T>(manager);
-	}
-	/// <summary>位置のトゥイーン(今の位置から dx, dy 動く)</summary>
-	public static TweenPosition Slide(Component obj, float dx, float dy, float time) {
-		TweenPosition tween = Build.Add<TweenPosition>(obj.gameObject);
-		tween.from = obj.transform.localPosition;
-		tween.to = tween.from + new Vector3(dx, dy, 0f);
-		tween.duration = time;
-		return tween;
-	}
-	/// <summary>
-	/// 文字ロック: group に count 個のボタン Key0.. (TextMesh つき、タップで OnTextMesh(i))
-	/// </summary>
-	public static Text3DLock Lock(string group, int count) {
-		Text3DLock textlock = null;
-		var buttons = new List<BgObjEvent>();
-		for(int i = 0; i < count; i++) {
-			int index = i;
-			BgObjEvent button = StageRig.Obj(group, "Key" + i, (i - (count - 1) / 2f) * 1.2f, 0f, 1f, 1f, () => textlock.OnTextMesh(index));
-			Build.Add<TextMesh>(button.gameObject).text = letters.Substring(0, 1);
-			buttons.Add(button);
-		}
-		GameObject go = Build.Obj("Lock", buttons[0].transform.parent, 0f, 0f);
-		go.SetActive(false);
-		textlock = Build.Add<Text3DLock>(go);
-		Build.Set(textlock, "buttons", buttons);
-		var labels = new List<string>();
-		foreach(char letter in letters) {
-			labels.Add(letter.ToString());
-		}
-		Build.Set(textlock, "labels", labels);
-		go.SetActive(true);
-		return textlock;
+		Build.Set(stage, "door", StageRig.Slide(door, 1.2f, 0f, 1f));
+		Build.Set(stage, "doorlock", StageRig.Lock("入力装置拡大", 4));
 	}
 }

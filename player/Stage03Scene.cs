@@ -7,14 +7,14 @@ using GameExtention;
 /// </summary>
 public static class Stage03Scene {
 	public static void Create() {
-		Stage03 stage = Stage02Scene.Stage<Stage03>(new[] { "列車/食堂", "列車/廊下右" }, new[] { "他の客室", "他の客室の入力装置拡大" }, new[] { "ナプキン", "ナプキン広げる", "箒", "鍵" });
+		Stage03 stage = StageRig.Stage<Stage03>(new[] { "列車/食堂", "列車/廊下右" }, new[] { "他の客室", "他の客室の入力装置拡大" }, new[] { "ナプキン", "ナプキン広げる", "箒", "鍵" });
 		StageBehavior behavior = stage.GetComponent<StageBehavior>();
 		var item = new Stage03.Item();
 		item.napkin = StageRig.Obj("食堂", "Napkin", 1.2f, -1.5f, 1f, 0.6f, stage.OnGetNapkin);
 		StageRig.Obj("ナプキン", "NapkinUp", 0f, 0f, 3f, 3f, stage.OnNapkin);
 		StageRig.Obj("食堂", "LightBulb", -1.5f, 3f, 1f, 1f, stage.OnLightBulb);
 		item.key = StageRig.Obj("食堂", "Key", -1.5f, 3f, 0.5f, 0.5f, stage.OnLightBulb);
-		item.keyeffect = Stage02Scene.Slide(item.key, 0f, -4f, 0.5f);
+		item.keyeffect = StageRig.Slide(item.key, 0f, -4f, 0.5f);
 		item.keyeffect.AddOnFinished(stage.KeyTweenFinish);
 
 		// 窓: 押すと OnWindow、離すと OnWindowRelease。ナプキンは窓の当たり判定の中を指について動く
@@ -26,11 +26,11 @@ public static class Stage03Scene {
 		napkin.IsActive = false;
 		Build.Set(stage, "bgnapkin", napkin);
 		BgObjEvent pot = StageRig.Obj("食堂", "Pot", 0.5f, 0.5f, 1f, 0.8f, stage.OnPot);
-		TweenPosition potslide = Stage02Scene.Slide(pot, -1.5f, 0f, 0.5f);
+		TweenPosition potslide = StageRig.Slide(pot, -1.5f, 0f, 0.5f);
 		potslide.AddOnFinished(stage.PotTweenFinish);
 		Build.Set(stage, "pot", potslide);
 		BgObjEvent door = StageRig.Obj("食堂", "Door", -1.9f, -0.5f, 1f, 2.5f, stage.OnKeyHole);
-		Stage02Scene.Slide(door, -1f, 0f, 1f);
+		StageRig.Slide(door, -1f, 0f, 1f);
 		Build.Set(stage, "door", new TweenObj(door));
 
 		StageRig.Obj("廊下右", "OtherCabin", 1.5f, 0f, 1f, 2f, () => behavior.OnBgUpShow("他の客室"));
@@ -39,6 +39,6 @@ public static class Stage03Scene {
 		Build.Set(behavior, "warehouse_door", StageRig.Obj("他の客室", "WarehouseDoor", 0f, 0f, 2f, 3f, behavior.OnMoveWarehouse));
 		BgObjEvent panel = StageRig.Obj("他の客室", "InputPanel", 1.8f, 0f, 0.6f, 0.6f, () => behavior.OnBgUpShow("他の客室の入力装置拡大"));
 		Build.Set(stage, "inputcoll", panel.GetCollider2D());
-		Build.Set(stage, "doorlock", Stage02Scene.Lock("他の客室の入力装置拡大", 3));
+		Build.Set(stage, "doorlock", StageRig.Lock("他の客室の入力装置拡大", 3));
 	}
 }

@@ -35,15 +35,7 @@ public static class Stage04Scene {
 		Build.Set(st, "cases", new List<BgObjEvent> { StageRig.Obj("集合座席Aの座席", "Case", 0f, 0f, 2f, 1.5f, st.OnCase), open });
 		Build.Set(st, "item", item);
 		// 文字ロック: 4つの文字、タップで A から Z へ
-		Text3DLock caselock = Build.Add<Text3DLock>(Build.Obj("CaseLock", st.transform, 0f, 0f));
-		var letters = new List<BgObjEvent>();
-		for(int i = 0; i < 4; i++) {
-			int index = i;
-			letters.Add(StageRig.Obj("集合座席Aのカバンのロック", "文字" + i, -1.5f + i, 0f, 0.8f, 1f, () => caselock.OnTextMesh(index)));
-			Build.Add<TextMesh>(letters[i].gameObject).text = "A";
-		}
-		Build.Set(caselock, "buttons", letters);
-		Build.Set(caselock, "labels", "ABCDEFGHIJKLMNOPQRSTUVWXYZ".Select(c => c.ToString()).ToList());
+		Text3DLock caselock = StageRig.Lock("集合座席Aのカバンのロック", 4);
 		Build.Set(st, "caselock", caselock);
 		// マッチ箱の上画面: 本体、擦る所(判定)、棒と火のついた棒、棒の動ける範囲
 		StageRig.Obj("マッチ箱", "本体", 0f, 0f, 5f, 3f, st.OnMatchBox);

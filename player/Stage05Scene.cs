@@ -29,14 +29,14 @@ public static class Stage05Scene {
 		anima.events.Add("HandleAnimaEvent");
 		Build.Set(st, "handle_anima", anima);
 		item.medal = StageRig.Obj("食堂", "Medal", 1f, 2f, 0.5f, 0.5f, null);
-		Build.Set(st, "medal", Slide(item.medal, 1f, 0f, st.MedalTweenFinish));
+		Build.Set(st, "medal", Slide(item.medal, 0f, -2f, st.MedalTweenFinish));
 		// 集合座席 B: 箱(本体、荷物3つ、ふた、鎖)の奥にエンブレム
 		item.emblem = StageRig.Obj("集合座席 B", "Emblem", 0f, -1f, 0.8f, 0.8f, st.OnGetEmblem);
 		var box = new Stage05.Box();
-		box.body = Slide(StageRig.Obj("集合座席 B", "Box", 0f, -1f, 2f, 1.5f, st.OnBox), 2.2f, -1f, st.BoxTweenFinish);
+		box.body = Slide(StageRig.Obj("集合座席 B", "Box", 0f, -1f, 2f, 1.5f, st.OnBox), 2.2f, 0f, st.BoxTweenFinish);
 		box.baggages = new List<TweenObject>();
 		for(int i = 0; i < 3; i++) {
-			box.baggages.Add(Slide(StageRig.Obj("集合座席 B", "Baggage" + i, 0f, -1f, 1.5f, 1f, st.OnBox), -1.5f + 1.5f * i, 2f, st.BaggageTweenFinish));
+			box.baggages.Add(Slide(StageRig.Obj("集合座席 B", "Baggage" + i, 0f, -1f, 1.5f, 1f, st.OnBox), -1.5f + 1.5f * i, 3f, st.BaggageTweenFinish));
 		}
 		box.lid = StageRig.Obj("集合座席 B", "Lid", 0f, -1f, 2f, 1.5f, st.OnBox);
 		box.chain = StageRig.Obj("集合座席 B", "Chain", 0f, -1f, 2f, 0.5f, st.OnBox);
@@ -46,12 +46,9 @@ public static class Stage05Scene {
 		StageRig.Obj("メダル", "メダルの絵", 0f, 0f, 2f, 2f, st.OnMedal);
 		StageRig.Obj("ナプキン", "ナプキンの絵", 0f, 0f, 2f, 2f, st.OnMedal);
 	}
-	/// <summary>位置のトゥイーン(今の位置から x, y へ)を TweenObject で再生する物にする</summary>
-	static TweenObject Slide(BgObjEvent obj, float x, float y, System.Action finish) {
-		TweenPosition tween = Build.Add<TweenPosition>(obj.gameObject);
-		tween.from = obj.transform.localPosition;
-		tween.to = new Vector3(x, y, 0f);
-		tween.AddOnFinished(finish);
+	/// <summary>位置のトゥイーン(今の位置から dx, dy 動く)を TweenObject で再生する物にする</summary>
+	static TweenObject Slide(BgObjEvent obj, float dx, float dy, System.Action finish) {
+		StageRig.Slide(obj, dx, dy, 1f).AddOnFinished(finish);
 		return Build.Add<TweenObject>(obj.gameObject);
 	}
 }

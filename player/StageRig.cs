@@ -101,4 +101,36 @@ public static class StageRig {
 		Build.Add<BgObjGroup>(go);
 		groups[tag] = go.transform;
 	}
+	/// <summary>位置のトゥイーン(今の位置から dx, dy 動く)</summary>
+	public static TweenPosition Slide(Component obj, float dx, float dy, float time) {
+		TweenPosition tween = Build.Add<TweenPosition>(obj.gameObject);
+		tween.from = obj.transform.localPosition;
+		tween.to = tween.from + new Vector3(dx, dy, 0f);
+		tween.duration = time;
+		return tween;
+	}
+	/// <summary>
+	/// 文字ロック: group に count 個のボタン Key0.. (TextMesh つき、タップで OnTextMesh(i))
+	/// </summary>
+	public static Text3DLock Lock(string group, int count) {
+		Text3DLock textlock = null;
+		var buttons = new List<BgObjEvent>();
+		for(int i = 0; i < count; i++) {
+			int index = i;
+			BgObjEvent button = StageRig.Obj(group, "Key" + i, (i - (count - 1) / 2f) * 1.2f, 0f, 1f, 1f, () => textlock.OnTextMesh(index));
+			Build.Add<TextMesh>(button.gameObject).text = "A";
+			buttons.Add(button);
+		}
+		GameObject go = Build.Obj("Lock", buttons[0].transform.parent, 0f, 0f);
+		go.SetActive(false);
+		textlock = Build.Add<Text3DLock>(go);
+		Build.Set(textlock, "buttons", buttons);
+		var labels = new List<string>();
+		foreach(char letter in "ABCDEFGHIJKLMNOPQRSTUVWXYZ") {
+			labels.Add(letter.ToString());
+		}
+		Build.Set(textlock, "labels", labels);
+		go.SetActive(true);
+		return textlock;
+	}
 }

@@ -75,9 +75,9 @@ public class Stage04Tests {
 	[Fact]
 	public void FireOpensTheCaseLockAndTheKeyFreesTheConductor() {
 		// F, I, E, R: 正しい文字でも順が違えば開かない
-		Script.Stage("Stage04", "tap Seat|tap Case|" + Taps("文字0", 5) + "|" + Taps("文字1", 8) + "|" + Taps("文字2", 4) + "|" + Taps("文字3", 17));
+		Script.Stage("Stage04", "tap Seat|tap Case|" + Taps("Key0", 5) + "|" + Taps("Key1", 8) + "|" + Taps("Key2", 4) + "|" + Taps("Key3", 17));
 		Assert.DoesNotContain(AudioController.Instance.GetPlayed, audio => audio.id == "lock_open");
-		Script.Do(Taps("文字2", 13) + "|" + Taps("文字3", 13) + "|wait 0.5|next");
+		Script.Do(Taps("Key2", 13) + "|" + Taps("Key3", 13) + "|wait 0.5|next");
 		Assert.Contains(AudioController.Instance.GetPlayed, audio => audio.id == "lock_open");
 		Assert.Equal("集合座席Aの座席", M.StageTag);
 		Script.Do("tap Case|tap CaseOpen|press ToolBar OnUpClose|wait 1");
