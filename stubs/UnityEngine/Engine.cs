@@ -45,13 +45,6 @@ namespace UnityEngine {
 			Time.frameCount = 0;
 			Random.rnd = new System.Random(0);
 		}
-		/// <summary>秒数分フレームを進める</summary>
-		public static void Run(float seconds) {
-			int frames = (int)Math.Round(seconds / Time.deltaTime);
-			for(int i = 0; i < frames; i++) {
-				Frame();
-			}
-		}
 		/// <summary>1フレーム</summary>
 		public static void Frame() {
 			Time.time += Time.deltaTime;
@@ -358,12 +351,6 @@ namespace UnityEngine.SceneManagement {
 		public string name {
 			get { return info == null ? null : info.name; }
 		}
-		public bool isLoaded {
-			get { return info != null && info.isloaded; }
-		}
-		public bool IsValid() {
-			return info != null;
-		}
 		public GameObject[] GetRootGameObjects() {
 			return info == null ? new GameObject[0] : info.roots.ToArray();
 		}
@@ -388,9 +375,6 @@ namespace UnityEngine.SceneManagement {
 		}
 		public static Scene GetSceneByName(string name) {
 			return new Scene(Engine.scenes.LastOrDefault(s => s.name == name));
-		}
-		public static int sceneCount {
-			get { return Engine.scenes.Count; }
 		}
 	}
 }

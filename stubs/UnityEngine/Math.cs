@@ -8,9 +8,6 @@ namespace UnityEngine {
 			this.x = x;
 			this.y = y;
 		}
-		public static Vector2 zero {
-			get { return new Vector2(0f, 0f); }
-		}
 		public static Vector2 up {
 			get { return new Vector2(0f, 1f); }
 		}
@@ -55,23 +52,14 @@ namespace UnityEngine {
 		public static Vector3 up {
 			get { return new Vector3(0f, 1f, 0f); }
 		}
-		public static Vector3 down {
-			get { return new Vector3(0f, -1f, 0f); }
-		}
 		public static Vector3 left {
 			get { return new Vector3(-1f, 0f, 0f); }
-		}
-		public static Vector3 right {
-			get { return new Vector3(1f, 0f, 0f); }
 		}
 		public static Vector3 forward {
 			get { return new Vector3(0f, 0f, 1f); }
 		}
 		public float magnitude {
 			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
-		}
-		public static float Distance(Vector3 a, Vector3 b) {
-			return (a - b).magnitude;
 		}
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
 			t = Mathf.Clamp01(t);
@@ -128,9 +116,6 @@ namespace UnityEngine {
 		public static Color black {
 			get { return new Color(0f, 0f, 0f, 1f); }
 		}
-		public static Color clear {
-			get { return new Color(0f, 0f, 0f, 0f); }
-		}
 	}
 
 	public struct Bounds {
@@ -169,23 +154,8 @@ namespace UnityEngine {
 		public static float Clamp01(float value) {
 			return Clamp(value, 0f, 1f);
 		}
-		public static float Min(float a, float b) {
-			return a < b ? a : b;
-		}
-		public static float Max(float a, float b) {
-			return a > b ? a : b;
-		}
-		public static float Abs(float value) {
-			return Math.Abs(value);
-		}
 		public static float Lerp(float a, float b, float t) {
 			return a + (b - a) * Clamp01(t);
-		}
-		public static int FloorToInt(float value) {
-			return (int)Math.Floor(value);
-		}
-		public static int RoundToInt(float value) {
-			return (int)Math.Round(value);
 		}
 	}
 

@@ -30,9 +30,6 @@ namespace UnityEngine {
 				Engine.destroys.Add(obj);
 			}
 		}
-		public static void DestroyImmediate(Object obj) {
-			Engine.DestroyNow(obj);
-		}
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
 			go = go.transform.root.gameObject;
@@ -235,7 +232,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		internal List<Transform> children = new List<Transform>();
 		/// <summary>親からの位置</summary>
 		public Vector3 localPosition { get; set; }
@@ -281,9 +278,6 @@ namespace UnityEngine {
 		public Transform root {
 			get { return parent == null ? this : parent.root; }
 		}
-		public IEnumerator GetEnumerator() {
-			return children.ToArray().GetEnumerator();
-		}
 	}
 
 	public class Behaviour : Component {
@@ -305,32 +299,10 @@ namespace UnityEngine {
 		public Coroutine StartCoroutine(IEnumerator routine) {
 			return Engine.StartRoutine(this, routine);
 		}
-		public void StopCoroutine(Coroutine routine) {
-			if(routine != null) {
-				routine.done = true;
-			}
-		}
-		public void StopAllCoroutines() {
-			foreach(Coroutine routine in Engine.routines) {
-				if(routine.owner == this) {
-					routine.done = true;
-				}
-			}
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute {
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute {
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class RequireComponent : Attribute {
-		public RequireComponent(Type type) {
-		}
 	}
 }
 

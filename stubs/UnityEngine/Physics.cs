@@ -5,13 +5,8 @@ using System.Linq;
 
 namespace UnityEngine {
 	public class Camera : Behaviour {
-		/// <summary>平行投影</summary>
-		public bool orthographic = true;
 		/// <summary>画面の縦半分のワールド長</summary>
 		public float orthographicSize = 5f;
-		public static Camera main {
-			get { return Engine.components.OfType<Camera>().FirstOrDefault(c => c && c.isActiveAndEnabled); }
-		}
 		float aspect {
 			get { return (float)Screen.width / Screen.height; }
 		}
@@ -185,7 +180,6 @@ namespace UnityEngine {
 	public struct Touch {
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
-		public int fingerId { get; set; }
 	}
 
 	public static class Input {
@@ -201,9 +195,6 @@ namespace UnityEngine {
 		public static Touch[] touches {
 			get { return current; }
 		}
-		public static int touchCount {
-			get { return current.Length; }
-		}
 		public static Touch GetTouch(int index) {
 			return current[index];
 		}
@@ -215,9 +206,6 @@ namespace UnityEngine {
 		}
 		public static bool GetMouseButtonUp(int button) {
 			return false;
-		}
-		public static Vector3 mousePosition {
-			get { return Vector3.zero; }
 		}
 	}
 }

@@ -23,16 +23,10 @@ namespace UnityEngine {
 		public static int GetInt(string key, int defaultvalue) {
 			return Get(key, defaultvalue);
 		}
-		public static float GetFloat(string key, float defaultvalue) {
-			return Get(key, defaultvalue);
-		}
 		public static void SetString(string key, string value) {
 			values[key] = value;
 		}
 		public static void SetInt(string key, int value) {
-			values[key] = value;
-		}
-		public static void SetFloat(string key, float value) {
 			values[key] = value;
 		}
 		public static bool HasKey(string key) {
@@ -54,9 +48,6 @@ namespace UnityEngine {
 		}
 		public static void LogWarning(object message) {
 			Console.WriteLine("warning: " + message);
-		}
-		public static void LogError(object message) {
-			Console.WriteLine("error: " + message);
 		}
 	}
 
