@@ -7,10 +7,7 @@ using TweenExtension;
 /// </summary>
 public static class EndingScene {
 	public static void Create() {
-		Scenes.Audio();
-		Scenes.UICamera(null);
-		GameObject root = Build.Obj("UI Root", null, 200f, 0f);
-		root.layer = 5;
+		GameObject root = Scenes.UIRoot();
 		Ending ending = Build.Add<Ending>(Build.Obj("Ending", root.transform, 0f, 0f));
 		Build.Set(ending, "anima", Build.Add<Animator>(ending.gameObject));
 		Build.Set(ending, "toolbar", UIScene.ToolBar(root.transform));

@@ -5,12 +5,9 @@ using UnityEngine;
 /// </summary>
 public static class HomeScene {
 	public static void Create() {
-		Scenes.Audio();
-		Scenes.UICamera(null);
+		GameObject root = Scenes.UIRoot();
 		Build.Add<AdManager>(Build.Obj("AdManager", null, 0f, 0f));
 		Build.Add<AdInterstitial>(Build.Obj("AdInterstitial", null, 0f, 0f));
-		GameObject root = Build.Obj("UI Root", null, 200f, 0f);
-		root.layer = 5;
 		GameObject banner = Scenes.Button("PackageBanner", root.transform, 0f, -3f, true, "");
 		GameObject frame = Scenes.Button("PackageFrame", root.transform, 0f, 0f, true, "パッケージ");
 		var package = Build.Add<ActPackage>(Build.Obj("ActPackage", root.transform, 0f, 0f));

@@ -6,10 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class OpeningScene {
 	public static void Create() {
-		Scenes.Audio();
-		Scenes.UICamera(null);
-		GameObject root = Build.Obj("UI Root", null, 200f, 0f);
-		root.layer = 5;
+		GameObject root = Scenes.UIRoot();
 
 		GameObject body = Build.Obj("Body", root.transform, 0f, 0f);
 		var pages = new List<TweenAlpha>();

@@ -42,6 +42,14 @@ public static class Scenes {
 		Build.Add<UICamera>(go);
 		return camera;
 	}
+	/// <summary>音、UIカメラと "UI Root" だけのシーンの土台</summary>
+	public static GameObject UIRoot() {
+		Audio();
+		UICamera(null);
+		GameObject root = Build.Obj("UI Root", null, 200f, 0f);
+		root.layer = 5;
+		return root;
+	}
 	/// <summary>UIの部品(UIレイヤー、当たり判定つき)</summary>
 	public static GameObject Button(string name, Transform parent, float x, float y, bool active, string label) {
 		GameObject go = Build.Obj(name, parent, x, y);

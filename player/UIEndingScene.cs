@@ -13,10 +13,7 @@ public static class UIEndingScene {
 		new string[] { "ありがとうございました", "Close:閉じる" } };
 
 	public static void Create() {
-		Scenes.Audio();
-		Scenes.UICamera(null);
-		GameObject root = Build.Obj("UI Root", null, 200f, 0f);
-		root.layer = 5;
+		GameObject root = Scenes.UIRoot();
 		UIEnding ending = Build.Add<UIEnding>(Build.Obj("UIEnding", root.transform, 0f, 0f));
 		GameObject body = Build.Obj("Body", root.transform, 0f, 0f);
 		var pages = new List<TweenAlpha>();
