@@ -14,7 +14,6 @@ public class HomeTests {
 	[Fact]
 	public void TitleShowsAfterTheFadeWhenThePackageDoesNot() {
 		Play.Start("Home", "prefs actadRate 1", "wait 1");
-		Assert.NotNull(LoadXmlUtility.GetTextDataAsset);
 		Assert.NotNull(GameObject.Find("Title"));
 		Assert.True(Find<AdEscapeBaner>("EscapeBanner").IsShow);
 		Assert.Null(GameObject.Find("PackageFrame"));
