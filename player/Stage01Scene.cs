@@ -4,12 +4,12 @@ using EscapeSystem;
 using GameExtention;
 
 /// <summary>
-/// Stage01 のシーン(客室から出る。廊下と食堂は矢印で、アップは窓、椅子の下、ドア、絵画、他の客室)
+/// Stage01 のシーン(客室から出る。廊下と食堂は矢印で、アップは割れた窓、椅子の下、絵画、他の客室)
 /// </summary>
 public static class Stage01Scene {
 	public static void Create() {
 		var st = StageRig.Stage<Stage01>(new[] { "客室/客室", "列車/廊下右", "列車/食堂" },
-			new[] { "客室の窓", "客室の椅子の下", "客室のドア", "廊下の絵画", "廊下の絵画の拡大", "他の客室" }, new[] { "コイン", "レンチ" });
+			new[] { "客室の窓", "客室の椅子の下", "廊下の絵画", "廊下の絵画の拡大", "他の客室" }, new[] { "コイン", "レンチ" });
 		var sb = st.GetComponent<StageBehavior>();
 		GameObject m = st.gameObject;
 		TweenScrew screw = null;
@@ -20,12 +20,11 @@ public static class Stage01Scene {
 			{ "客室", "Window", 0f, 3f, 2f, 1f, (System.Action)st.OnRoomWindow },
 			{ "客室", "WindowBreak", 0f, 3f, 2f, 1f, null },
 			{ "客室", "Chair", 1.5f, -1.5f, 1f, 1f, (System.Action)(() => sb.OnBgUpShow("客室の椅子の下")) },
-			{ "客室", "DoorBar", -1f, 1f, 0.6f, 1f, (System.Action)(() => sb.OnBgUpShow("客室のドア")) },
 			{ "客室", "RoomDoor", -2.2f, 1f, 1f, 2f, (System.Action)st.OnRoomDoor },
 			{ "客室", "ToCorridor", 2f, 1f, 1f, 1f, (System.Action)sb.OnMoveCorridor },
 			{ "客室の椅子の下", "Screw", -1f, 0f, 1f, 1f, (System.Action)(() => screw.OnTap()) },
 			{ "客室の椅子の下", "Wrench", 1f, 0f, 1f, 1f, (System.Action)st.OnGetWrench },
-			{ "客室のドア", "Stoper", 0f, 0f, 1f, 2f, (System.Action)st.OnStoper },
+			{ "客室の窓", "Stoper", 0f, 0f, 1f, 2f, (System.Action)st.OnStoper },
 			{ "廊下右", "ToRoom", -1.5f, 1f, 1f, 2f, (System.Action)sb.OnMoveRoom },
 			{ "廊下右", "Painting", 1f, 2f, 1.5f, 1f, (System.Action)(() => sb.OnBgUpShow("廊下の絵画")) },
 			{ "廊下右", "OtherRoom", 1f, 0f, 1f, 1.5f, (System.Action)(() => sb.OnBgUpShow("他の客室")) },

@@ -4,11 +4,9 @@ using EscapeSystem;
 using GameExtention;
 
 /// <summary>
-/// Stage02 のシーン(ステージ2と3が共に使う部品も)
+/// Stage02 のシーン(瓶と布、火と炭、絵画、ドアの文字ロック)
 /// </summary>
 public static class Stage02Scene {
-	/// <summary>文字ロックのボタンが順に出す文字</summary>
-
 	public static void Create() {
 		Stage02 stage = StageRig.Stage<Stage02>(new[] { "列車/廊下右", "列車/食堂" }, new[] { "廊下の絵画の拡大", "入力装置拡大" }, new[] { "瓶", "布", "濡らした布", "虫眼鏡" });
 		StageBehavior behavior = stage.GetComponent<StageBehavior>();

@@ -25,8 +25,11 @@ public static class Stage04Scene {
 		item.memo = StageRig.Obj("客室", "Memo", 1f, 1f, 1f, 1f, st.OnGetMemo);
 		StageRig.Obj("客室", "Chair", -1f, -1f, 2f, 1f, () => sb.OnBgUpShow("客室の椅子の下"));
 		StageRig.Obj("客室", "ToCorridor", 2f, -1f, 1f, 1f, sb.OnMoveCorridor);
-		item.matchrod = StageRig.Obj("客室の椅子の下", "MatchRod", 1.5f, 1f, 1f, 1f, st.OnGetMatchRod);
-		Build.Set(st, "lightpoints", new List<BgObjEvent> { Dark("客室の椅子の下", 0, st), Dark("食堂のテーブルの下", 1, st) });
+		var points = new List<BgObjEvent> { Dark("客室の椅子の下", 0, st), Dark("食堂のテーブルの下", 1, st) };
+		Build.Set(st, "lightpoints", points);
+		// マッチ棒は椅子の下を照らすと見える
+		item.matchrod = StageRig.Obj("客室の椅子の下", "MatchRod", 0f, 0f, 1f, 1f, st.OnGetMatchRod);
+		item.matchrod.transform.SetParent(points[0].transform);
 		// カバン: 閉じた物、開いた物(中に鍵)
 		BgObjEvent open = StageRig.Obj("集合座席Aの座席", "CaseOpen", 0f, 0f, 2f, 1.5f, st.OnCase);
 		item.key = StageRig.Obj("集合座席Aの座席", "Key", 0.5f, 0f, 0.5f, 0.5f, st.OnCase);

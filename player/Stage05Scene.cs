@@ -22,9 +22,10 @@ public static class Stage05Scene {
 		StageRig.Obj("食堂の金庫", "SafeInside", 0f, 0f, 3f, 3f, st.OnSafeBox);
 		item.handle = StageRig.Obj("食堂の金庫", "Handle", 1f, 0f, 0.8f, 0.8f, st.OnGetHandle);
 		Build.Set(sb, "safebox_door", StageRig.Obj("食堂の金庫", "SafeDoor", 0f, 0f, 3f, 3f, sb.OnSafeBoxOpen));
-		BgObjEvent hidden = StageRig.Obj("食堂", "Handle1", 1.5f, 1f, 0.5f, 0.5f, st.OnWindowHole);
-		hidden.IsRender = false;
-		Build.Set(st, "bghandles", new List<BgObjEvent> { StageRig.Obj("食堂", "Handle0", 1f, 1f, 0.5f, 0.5f, st.OnWindowHole), hidden });
+		// 窓の穴のハンドルは、金庫のハンドルをはめるまで見えない
+		var handles = new List<BgObjEvent> { StageRig.Obj("食堂", "Handle0", 1f, 1f, 0.5f, 0.5f, st.OnWindowHole), StageRig.Obj("食堂", "Handle1", 1.5f, 1f, 0.5f, 0.5f, st.OnWindowHole) };
+		handles.ForEach(handle => handle.IsRender = false);
+		Build.Set(st, "bghandles", handles);
 		Animation anima = Build.Add<Animation>(st.gameObject);
 		anima.events.Add("HandleAnimaEvent");
 		Build.Set(st, "handle_anima", anima);

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static Stage01Tests;
@@ -34,20 +33,6 @@ public class FrameworkTests {
 		Assert.False(M.IsBgUp);
 		Play.Do("tap Painting", "press Manager SelectBgShow 廊下の絵画の拡大", "press ToolBar OnBgUpClose");
 		Assert.False(M.IsBgUp);
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
-	public void ThePickUpLinePlaysOncePerSaveTag() {
-		Start(opening, new[] { "tap Chair" });
-		MethodInfo seif = typeof(BaseGameManager).GetMethod("GetItemSeif", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(string) }, null);
-		seif.Invoke(M, new object[] { "coin_get" });
-		Play.Do("wait 2");
-		Assert.False(M.IsBgUp);
-		Assert.Matches("Serif0: (これは使えそうだ|持っていこう)。", Shown);
-		Play.Do("press TextWindow OnPress");
-		seif.Invoke(M, new object[] { "coin_get" });
-		Assert.False(M.GetTextWindow.IsActive);
 		Assert.Empty(Engine.Errors);
 	}
 

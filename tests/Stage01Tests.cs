@@ -11,9 +11,9 @@ public class Stage01Tests {
 	internal static readonly string[] opening = Enumerable.Range(0, 7).SelectMany(i => new[] { "wait 4", "press TextWindow OnPress" }).Concat(new[] { "wait 1" }).ToArray();
 	/// <summary>コインでネジを外す</summary>
 	internal static readonly string[] screw = { "tap Coin", "press ToolBar OnUpClose", "tap Chair", "tap Screw", "wait 1", "tap Screw", "wait 1" };
-	/// <summary>レンチで窓を割り、つっかえ棒を外し、ドアを開けてクリアの一言を閉じる</summary>
+	/// <summary>レンチで窓を割り、割れた窓のつっかえ棒を外し、ドアを開けてクリアの一言を閉じる</summary>
 	internal static readonly string[] door = { "tap Wrench", "press ToolBar OnUpClose", "press ToolBar OnBgUpClose", "tap Window", "wait 2",
-		"press TextWindow OnPress", "tap DoorBar", "tap Stoper", "wait 3", "press TextWindow OnPress", "wait 0.5", "tap RoomDoor", "wait 3",
+		"press TextWindow OnPress", "tap Window", "tap Stoper", "wait 3", "press TextWindow OnPress", "wait 0.5", "tap RoomDoor", "wait 3",
 		"press TextWindow OnPress", "wait 0.5" };
 
 	internal static BaseGameManager M { get { return BaseGameManager.Instance; } }
@@ -158,13 +158,14 @@ public class Stage01Tests {
 		Assert.Throws<KeyNotFoundException>(() => M.GetUpScreen.GetUpObj("コイン"));
 		Play.Do(door.Take(3).Concat(new[] { "tap RoomDoor", "wait 2" }).ToArray());
 		Assert.Contains("ドアが開きそうだ。", Shown);
+		Assert.Null(GameObject.Find("Stoper"));
 		Play.Do(new[] { "press TextWindow OnPress" }.Concat(door.Skip(3).Take(2)).ToArray());
 		Assert.Contains("ガラスが割れた。", Shown);
 		Assert.Contains("st_1_glassbreak", Played());
 		Assert.False(Session.GetBool("レンチ"));
 		Play.Do("press TextWindow OnPress", "tap Window");
 		Assert.Equal("客室の窓", M.StageTag);
-		Play.Do(new[] { "press ToolBar OnBgUpClose" }.Concat(door.Skip(6)).ToArray());
+		Play.Do(door.Skip(7).ToArray());
 		Assert.True(M.IsCleared);
 		Assert.Empty(AdManager.Instance.GetBanners);
 		Play.Do("wait 2", "pause", "resume");

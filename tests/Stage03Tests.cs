@@ -71,6 +71,7 @@ public class Stage03Tests {
 		Session.SetBool("warehouse_release", true);
 		Play.Do("tap WarehouseDoor", "tap Bloom", "press ToolBar OnUpClose", "wait 1.5");
 		Assert.True(Stage02Tests.Says("共通", "アイテム入手時_1") || Stage02Tests.Says("共通", "アイテム入手時_2"));
+		Assert.False(m.IsBgUp);
 		Play.Do("press TextWindow OnPress", "press ItemManager OnItem 0", "press ToolBar OnUpClose", "wait 1.5");
 		Assert.Equal(new[] { "箒" }, m.GetItem.GetItems);
 		Assert.Null(GameObject.Find("Serif0"));

@@ -6,8 +6,8 @@ using Xunit;
 /// Stage04: 懐中電灯、マッチ、メモ、カバンのロック、車掌
 /// </summary>
 public class Stage04Tests {
-	/// <summary>椅子の下のマッチ棒、食堂のマッチ箱を取る(マッチ箱の上画面が出ている)</summary>
-	const string Gather = "tap ToRoom|wait 1|tap Chair|tap MatchRod|press ToolBar OnUpClose|press ToolBar OnBgUpClose|tap ToCorridor|wait 1|press ToolBar OnRightArrow|wait 1|tap MatchBox";
+	/// <summary>懐中電灯で照らした椅子の下のマッチ棒、食堂のマッチ箱を取る(マッチ箱の上画面が出ている)</summary>
+	const string Gather = "tap Light|press ToolBar OnUpClose|tap ToRoom|wait 1|tap Chair|tap Dark0|tap MatchRod|press ToolBar OnUpClose|press ToolBar OnBgUpClose|tap ToCorridor|wait 1|press ToolBar OnRightArrow|wait 1|tap MatchBox";
 	/// <summary>棒を箱に入れ、擦る所に2回入れて出す</summary>
 	const string Strike = "tap 本体|down マッチ棒|move 101.5 0|move 99 0|move 101.5 0|move 99 0";
 	static BaseGameManager M { get { return BaseGameManager.Instance; } }
@@ -21,8 +21,9 @@ public class Stage04Tests {
 		Script.Stage("Stage04", "tap ToRoom|wait 1|tap Chair|tap Dark0|wait 1");
 		Assert.Contains("暗くてよく見えない。", Look.Screen());
 		Assert.Null(GameObject.Find("LightPoint0"));
+		Assert.Null(GameObject.Find("MatchRod"));
 		Script.Do("press ToolBar OnBgUpClose|tap ToCorridor|wait 1|tap Light|press ToolBar OnUpClose|tap ToRoom|wait 1|tap Chair|tap Dark0|wait 1");
-		Assert.NotNull(GameObject.Find("LightPoint0"));
+		Assert.NotNull(GameObject.Find("MatchRod"));
 		Script.Do("press ToolBar OnBgUpClose|tap Chair");
 		Assert.Null(GameObject.Find("LightPoint0"));
 		Assert.Empty(Engine.Errors);
@@ -30,11 +31,11 @@ public class Stage04Tests {
 
 	[Fact]
 	public void RodShownWithTheBoxHeldGoesIntoTheBox() {
-		Script.Stage("Stage04", Gather + "|press ToolBar OnUpClose|press ItemManager OnItem 0|tap 棒");
+		Script.Stage("Stage04", Gather + "|press ToolBar OnUpClose|press ItemManager OnItem 1|tap 棒");
 		Assert.Equal("マッチ箱", M.GetUpScreen.GetUpObjTag);
 		Assert.False(M.GetUpScreen.GetUpObj("マッチ箱").GetObjComponent<Collider2D>("本体").enabled);
 		Assert.NotNull(GameObject.Find("マッチ棒"));
-		Assert.Equal(new[] { "マッチ箱" }, M.GetItem.GetItems);
+		Assert.Equal(new[] { "懐中電灯", "マッチ箱" }, M.GetItem.GetItems);
 	}
 
 	[Fact]
@@ -47,20 +48,20 @@ public class Stage04Tests {
 		Assert.Contains(AudioController.Instance.GetPlayed, audio => audio.id == "st_4_matchfire");
 		Script.Do("up|wait 1.2");
 		Assert.Equal("マッチ棒(火)", M.GetUpScreen.GetUpObjTag);
-		Assert.Equal(new[] { "マッチ棒(火)" }, M.GetItem.GetItems);
+		Assert.Equal(new[] { "懐中電灯", "マッチ棒(火)" }, M.GetItem.GetItems);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
 	public void LitMatchBurnsTheMemo() {
-		Script.Stage("Stage04", Gather + "|" + Strike + "|move 101.5 0|up|wait 1.2|press ToolBar OnUpClose|press ToolBar OnLeftArrow|wait 1|tap ToRoom|wait 1|tap Memo|press ToolBar OnUpClose|press ItemManager OnItem 0|tap 火|wait 1");
+		Script.Stage("Stage04", Gather + "|" + Strike + "|move 101.5 0|up|wait 1.2|press ToolBar OnUpClose|press ToolBar OnLeftArrow|wait 1|tap ToRoom|wait 1|tap Memo|press ToolBar OnUpClose|press ItemManager OnItem 1|tap 火|wait 1");
 		Assert.Contains("火があれば何か浮かびそうだ。", Look.Screen());
 		Script.Do("press TextWindow OnPress|wait 0.6");
 		Assert.Equal("メモ", M.GetUpScreen.GetUpObjTag);
-		Assert.Equal(new[] { "メモ" }, M.GetItem.GetItems);
+		Assert.Equal(new[] { "懐中電灯", "メモ" }, M.GetItem.GetItems);
 		Script.Do("wait 2.6");
 		Assert.Equal(1f, GameObject.Find("焙り").GetComponent<SpriteRenderer>().color.a);
-		Assert.Equal("item_4_paper_02", M.GetItem.GetSlots[0].tex);
+		Assert.Equal("item_4_paper_02", M.GetItem.GetSlots[1].tex);
 		Assert.Contains("あぶると文字が浮かんできた。", Look.Screen());
 		Assert.Empty(Engine.Errors);
 	}

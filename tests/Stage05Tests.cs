@@ -5,13 +5,16 @@ using Xunit;
 /// Stage05: 窓の穴とメダル、金庫とハンドル、最後尾の扉と矢印、時計と鎖の箱
 /// </summary>
 public class Stage05Tests {
-	/// <summary>食堂の窓の穴(ハンドル無し)からメダルを得る</summary>
-	const string Medal = "press ToolBar OnRightArrow|wait 1|tap Handle0|wait 3.5";
+	/// <summary>金庫のハンドルを食堂の窓の穴にはめ、もう一度穴をタップしてメダルを得る</summary>
+	const string Medal = "press ToolBar OnRightArrow|wait 1|tap Safe|tap SafeDoor|next|tap SafeInside|next|tap Handle|press ToolBar OnUpClose|press ToolBar OnBgUpClose|tap Handle0|tap Handle0|wait 3.5";
 	static BaseGameManager M { get { return BaseGameManager.Instance; } }
 
 	[Fact]
-	public void WindowHoleWithoutTheHandleDropsTheMedalOnce() {
-		Script.Stage("Stage05", Medal);
+	public void WindowHoleDropsTheMedalOnceOnlyWithTheHandleSetIn() {
+		Script.Stage("Stage05", "press ToolBar OnRightArrow|wait 1|tap Handle0|wait 3.5");
+		Assert.NotNull(GameObject.Find("Medal"));
+		Assert.Equal(new[] { "鍵" }, M.GetItem.GetItems);
+		Script.Do("press ToolBar OnLeftArrow|wait 1|" + Medal);
 		Assert.Contains("窓から冷たい風が入ってきた。", Look.Screen());
 		Script.Do("press TextWindow OnPress|wait 0.2|press ToolBar OnUpClose|tap Handle0");
 		Assert.False(M.GetComponent<Animation>().isPlaying);
