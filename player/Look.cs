@@ -20,9 +20,26 @@ public static class Look {
 		}
 		foreach(Component c in Object.FindObjectsOfType<Component>()) {
 			string shown = c is UILabel && ((UILabel)c).alpha > 0f ? ((UILabel)c).text : (c is TextMesh ? ((TextMesh)c).text : "");
-			if(shown != "") {
+			if(shown != "" && Shown(c.gameObject)) {
 				text.AppendLine(c.name + ": " + shown.Replace("\n", "\\n"));
 			}
+		}
+		if(!CameraFade.GetColor.Equals(Color.black)) {
+			Color color = CameraFade.GetColor;
+			text.AppendLine("fade colour: " + color.r + ", " + color.g + ", " + color.b);
+		}
+		foreach(WebViewObject web in Object.FindObjectsOfType<WebViewObject>().Where(web => web.IsVisible || web.GetURL != null)) {
+			text.AppendLine("web view: " + (web.IsVisible ? "shown " : "hidden ") + web.GetURL + (web.GetMargins != null ? " margins " + string.Join(", ", web.GetMargins) : ""));
+		}
+		AudioObject music = AudioController.Instance != null ? AudioController.Instance.GetMusic : null;
+		if(music != null && music.state != AudioObject.State.Stopped) {
+			text.AppendLine("music: " + music.id + (music.state == AudioObject.State.Paused ? " (paused)" : ""));
+		}
+		if(Object.FindObjectsOfType<TrainVibration>().Any(vibration => vibration.IsPlay)) {
+			text.AppendLine("train vibration playing");
+		}
+		if(AdInterstitial.Instance != null && AdInterstitial.Instance.GetShowCount > 0) {
+			text.AppendLine("interstitials shown: " + AdInterstitial.Instance.GetShowCount);
 		}
 		if(AdManager.Instance != null) {
 			text.AppendLine("banners: " + string.Join(", ", AdManager.Instance.GetBanners));
@@ -32,5 +49,14 @@ public static class Look {
 		}
 		text.Append("opened URLs: " + string.Join(" ", Application.OpenedURLs));
 		return text.ToString();
+	}
+	/// <summary>画面に出ている(自分も親もアクティブで、大きさが0でない)</summary>
+	public static bool Shown(GameObject go) {
+		for(Transform t = go.transform; t != null; t = t.parent) {
+			if(t.localScale.x == 0f || t.localScale.y == 0f) {
+				return false;
+			}
+		}
+		return go.activeInHierarchy;
 	}
 }

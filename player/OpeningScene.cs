@@ -23,8 +23,8 @@ public static class OpeningScene {
 		Build.Add<Opening>(go);
 		var opening = Build.Add<UIOpening>(go);
 		Build.Set(opening, "body", body);
-		Build.Set(opening, "nextbutton", Scenes.Button("NextButton", root.transform, 2f, -4f, false, "次へ"));
-		Build.Set(opening, "skipbutton", Scenes.Button("SkipButton", root.transform, -2f, -4f, false, "スキップ"));
+		Build.Set(opening, "nextbutton", Scenes.Button("NextButton", root.transform, 2f, -4f, false, "次へ", "OnNext"));
+		Build.Set(opening, "skipbutton", Scenes.Button("SkipButton", root.transform, -2f, -4f, false, "スキップ", "OnSkip"));
 		Build.Set(opening, "pages", pages);
 		Build.Add<StartTrigger>(go).onstart = opening.EventStart;
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -128,7 +129,7 @@ public static class Player {
 		}
 		throw new ArgumentException("no camera sees " + target);
 	}
-	/// <summary>UIボタン: NAME の部品の公開メソッドを呼ぶ</summary>
+	/// <summary>UIボタン: NAME の部品の公開メソッドを呼ぶ(そのボタンが見えていれば)</summary>
 	static void Press(string[] args) {
 		if(args.Length < 2) {
 			throw new FormatException("press NAME METHOD [ARG]");
@@ -136,6 +137,12 @@ public static class Player {
 		GameObject go = GameObject.Find(args[0]);
 		if(go == null) {
 			throw new ArgumentException("no active object " + args[0]);
+		}
+		// ボタンのあるメソッドは、そのどれかが当たり判定つきで見えている時だけ押せる
+		List<GameObject> buttons;
+		if(Scenes.Buttons.TryGetValue(args[1], out buttons) && buttons.Any(button => button != null)
+			&& !buttons.Any(button => Look.Shown(button) && button.GetComponent<Collider2D>().enabled)) {
+			throw new ArgumentException("no button for " + args[1] + " is shown");
 		}
 		object[] values = new object[0];
 		if(args.Length > 2) {

@@ -9,8 +9,11 @@ public static class Scenes {
 	static string[] sounds = { "btn_move:0.4", "btn:0.3", "start:1.0", "item_up:0.5", "op_run:1.5", "alarm:2.0", "st_1_glassbreak:1.0",
 		"st_2_water:1.0", "lock_open:0.5", "door:1.0", "st_4_matchfire:1.0", "lock_btn:0.2", "UI_Btn:0.3", "st_7_brake_stop:2.0",
 		"end_01:60", "end_02:60" };
+	/// <summary>UIボタンが呼ぶメソッドの名前とそのボタン</summary>
+	public static Dictionary<string, List<GameObject>> Buttons = new Dictionary<string, List<GameObject>>();
 
 	public static void Register() {
+		Buttons.Clear();
 		LayerMask.Add("BgObj");
 		LayerMask.Add("UpObj");
 		Engine.Scenes["Home"] = HomeScene.Create;
@@ -50,13 +53,19 @@ public static class Scenes {
 		root.layer = 5;
 		return root;
 	}
-	/// <summary>UIの部品(UIレイヤー、当たり判定つき)</summary>
-	public static GameObject Button(string name, Transform parent, float x, float y, bool active, string label) {
+	/// <summary>UIの部品(UIレイヤー、当たり判定つき)。methods はタップで呼ぶメソッド</summary>
+	public static GameObject Button(string name, Transform parent, float x, float y, bool active, string label, params string[] methods) {
 		GameObject go = Build.Obj(name, parent, x, y);
 		go.layer = 5;
 		Build.Coll(go, 2f, 0.8f);
 		Build.Add<UILabel>(go).text = label;
 		go.SetActive(active);
+		foreach(string method in methods) {
+			if(!Buttons.ContainsKey(method)) {
+				Buttons[method] = new List<GameObject>();
+			}
+			Buttons[method].Add(go);
+		}
 		return go;
 	}
 }

@@ -5,12 +5,12 @@ using UnityEngine;
 /// UIEnding のシーン：ページ、夜の背景、ダイアログ(質問4つとボタン)、結果
 /// </summary>
 public static class UIEndingScene {
-	/// <summary>ダイアログごとのボタン(名前:文字)</summary>
+	/// <summary>ダイアログごとのボタン(名前:文字:呼ぶメソッド)</summary>
 	static string[][] dialogs = {
-		new string[] { "楽しめましたか？", "Question1Yes:はい", "Question1No:いいえ" },
-		new string[] { "レビューを書いてください", "Review:レビュー", "Review2No:いいえ" },
-		new string[] { "ご意見をお聞かせください", "Mail:メール", "Mail2No:いいえ" },
-		new string[] { "ありがとうございました", "Close:閉じる" } };
+		new string[] { "楽しめましたか？", "Question1Yes:はい:OnQuestion1Yes", "Question1No:いいえ:OnQuestion1No" },
+		new string[] { "レビューを書いてください", "Review:レビュー:OnReview", "Review2No:いいえ:Question2No" },
+		new string[] { "ご意見をお聞かせください", "Mail:メール:OnMail", "Mail2No:いいえ:Question2No" },
+		new string[] { "ありがとうございました", "Close:閉じる:QuestionClose" } };
 
 	public static void Create() {
 		GameObject root = Scenes.UIRoot();
@@ -34,13 +34,13 @@ public static class UIEndingScene {
 			page.SetActive(questions.Count == 0);
 			for(int i = 1; i < texts.Length; i++) {
 				string[] button = texts[i].Split(':');
-				buttons.Add(Scenes.Button(button[0], page.transform, i * 2f - 3f, -1f, true, button[1]).GetComponent<Collider2D>());
+				buttons.Add(Scenes.Button(button[0], page.transform, i * 2f - 3f, -1f, true, button[1], button[2]).GetComponent<Collider2D>());
 			}
 			questions.Add(page);
 		}
 		GameObject result = Label("Result", root, 0f, "（結果）").gameObject;
 		Build.Set(ending, "body", body);
-		Build.Set(ending, "nextbutton", Scenes.Button("NextButton", root.transform, 2f, -4f, false, "次へ"));
+		Build.Set(ending, "nextbutton", Scenes.Button("NextButton", root.transform, 2f, -4f, false, "次へ", "OnNext"));
 		Build.Set(ending, "pages", pages);
 		Build.Set(ending, "bg", bg);
 		Build.Set(ending, "question", question);

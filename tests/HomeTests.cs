@@ -72,14 +72,14 @@ public class HomeTests {
 
 	[Fact]
 	public void NoSwitchesTheCharacterBeforeStage01() {
-		Play.Start("Home", "wait 1", "press Home OnGameStart", "press Home OnDialogNo", "wait 2");
+		Play.Start("Home", "prefs actadRate 1", "wait 1", "press Home OnGameStart", "press Home OnDialogNo", "wait 2");
 		Assert.Equal(1, UI.CharaSwitch.GetIndex);
 		Assert.Equal("Stage01", SceneManager.GetActiveScene().name);
 	}
 
 	[Fact]
 	public void LaterStartAndStageSelectGoToSelectOnce() {
-		Play.Start("Home", "prefs gameplay 1", "wait 1", "press Home OnGameStart", "press Home OnStageSelect");
+		Play.Start("Home", "prefs gameplay 1", "prefs actadRate 1", "wait 1", "press Home OnGameStart", "press Home OnStageSelect");
 		Assert.True(Played("start"));
 		Assert.False(Played("item_up"));
 		Play.Do("wait 2");
@@ -101,7 +101,7 @@ public class HomeTests {
 
 	[Fact]
 	public void LinksOpenTheirUrlsAndBlockTheStart() {
-		Play.Start("Home", "wait 1", "press Home OnOtherEscape", "press Home OpenPolicy", "press Home OnMail", "press Home OnGameStart", "wait 2");
+		Play.Start("Home", "prefs actadRate 1", "wait 1", "press Home OnOtherEscape", "press Home OpenPolicy", "press Home OnMail", "press Home OnGameStart", "wait 2");
 		Assert.Equal(new string[] { "https://games.example/escape/other", "https://games.example/api/template/escape/privacypolicy.html",
 			"mailto:support@games.example?subject=android%201.0.0%20%E5%A4%9C%E8%A1%8C%E5%88%97%E8%BB%8A%EF%BC%9A%E4%B8%8D%E5%85%B7%E5%90%88%E5%A0%B1%E5%91%8A" },
 			Application.OpenedURLs);
