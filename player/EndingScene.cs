@@ -35,7 +35,7 @@ public static class EndingScene {
 		}
 		clear.black = Build.Add<UI2DSprite>(Build.Obj("Black", clear.body.transform, 0f, 0f));
 		clear.black.alpha = 0f;
-		clear.filter = Fade(Build.Add<UI2DSprite>(Build.Obj("ClearFilter", clear.body.transform, 0f, 0f)), 2f, null);
+		clear.filter = Fade(Build.Add<UI2DSprite>(Build.Obj("ClearFilter", clear.body.transform, 0f, 0f)), 2f, ending.ClearCongTweenFinish);
 		clear.fin = Build.Add<Animation>(Build.Obj("Fin", clear.body.transform, 0f, 0f));
 		clear.fin.length = 2f;
 		Build.Set(ending, "clear", clear);

@@ -14,7 +14,7 @@ public static class Look {
 		BaseGameManager manager = BaseGameManager.Instance;
 		if(manager != null && manager.GetBgObj != null && manager.GetUpScreen != null && manager.GetItem != null) {
 			text.AppendLine("background: " + manager.GetBgObj.GetLocation + " / " + manager.GetBgObj.GetBgTag);
-			text.AppendLine("close-up: " + manager.StageTag);
+			text.AppendLine("close-up: " + manager.StageTag + (manager.GetBgObj.NowBgUp != null && !manager.GetBgObj.NowBgUp.CacheGameObject.activeSelf ? " (hidden)" : ""));
 			text.AppendLine("up screen: " + manager.GetUpScreen.GetUpObjTag);
 			text.AppendLine("items: " + string.Join(", ", manager.GetItem.GetSlots.Select(slot => slot.tag + (slot.isframe ? " (used)" : ""))));
 		}
@@ -37,6 +37,9 @@ public static class Look {
 		}
 		if(Object.FindObjectsOfType<TrainVibration>().Any(vibration => vibration.IsPlay)) {
 			text.AppendLine("train vibration playing");
+		}
+		foreach(Animation animation in Object.FindObjectsOfType<Animation>().Where(animation => animation.isPlaying)) {
+			text.AppendLine("animation playing: " + animation.name);
 		}
 		if(AdInterstitial.Instance != null && AdInterstitial.Instance.GetShowCount > 0) {
 			text.AppendLine("interstitials shown: " + AdInterstitial.Instance.GetShowCount);

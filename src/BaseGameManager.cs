@@ -679,7 +679,7 @@ public class BaseGameManager : Singleton<BaseGameManager> {
 				// to null.
 				if(nowbgup != null) {
 						if(nowbgup.CacheGameObject.IsActive() == isupshow) {
-								if(!isupshow) {
+								if(isupshow) {
 										nowbgup.CacheGameObject.SetActive(false);
 								} else {
 										BgShow(StageTag);

@@ -243,7 +243,7 @@ public class Ending : MonoBehaviour {
 		AudioController.PlayMusic ("end_02");
 
 		yield return CoroutineCommon.Wait (2f);
-		clear.fin.Play ();
+		clear.filter.PlayForward ();
 	}
 
 	/// <summary>

@@ -274,7 +274,12 @@ public class Home : MonoBehaviour {
 	/// </summary>
 	public void OnContinue()
 	{
-		// Has no fade or istap guard, so repeated taps can start more than one transition.
+		//フェード状態、またはタップ演出、脱出バナーからのジャンプ中はタップ出来ない
+		if (CameraFade.IsActive || istap || isotherescape) {
+			return;
+		}
+
+		istap = true;
 		StartCoroutine (IOnButton ("Stage01"));
 	}
 

@@ -189,6 +189,7 @@ public class Stage03 : BaseGameManager
 		if(bgnapkin.IsActive)
 		{
 			bgnapkin.IsActive = false;
+			StartCoroutine(IWindowNapkinEvent());
 		}
 	}
 	#region ItemDrag

@@ -254,7 +254,7 @@ public class StageBehavior : MonoBehaviour
 		// warehouse lock.
 		if (SceneMerge.GetActiveSceneID() > 3 || Session.GetBool("warehouse_release"))
 		{
-			warehouse_door.IsActive = false;
+			if (warehouse_door != null) warehouse_door.IsActive = false;
 		}
 		else
 		{
@@ -283,7 +283,7 @@ public class StageBehavior : MonoBehaviour
 		if (SceneMerge.GetActiveSceneID() >= 5)
 		{
 			if (OnSt5SafeBoxEvent != null) OnSt5SafeBoxEvent();
-			else safebox_door.IsActive = false;
+			else if (safebox_door != null) safebox_door.IsActive = false;
 		}
 		else
 		{

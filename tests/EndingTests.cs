@@ -63,6 +63,9 @@ public class EndingTests {
 		Assert.Equal(1, Played("st_7_brake_stop"));
 		Play.Do("wait 2.2");
 		Assert.Equal("end_02", AudioController.Instance.GetMusic.id);
+		Assert.InRange(Find<UI2DSprite>("ClearFilter").alpha, 0.01f, 0.99f);
+		Assert.False(Find<Animation>("Fin").isPlaying);
+		Play.Do("wait 2");
 		Assert.True(Find<Animation>("Fin").isPlaying);
 		Play.Do("press Ending OnReview");
 		Assert.Equal(1, PlayerPrefs.GetInt("レビュー"));

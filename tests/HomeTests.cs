@@ -90,8 +90,8 @@ public class HomeTests {
 
 	[Fact]
 	public void ContinueAndYesGoToStage01AndYesDeletesItsSave() {
-		Play.Start("Home", "wait 1", "press Home OnContinue");
-		Assert.True(Played("item_up"));
+		Play.Start("Home", "wait 1", "press Home OnContinue", "press Home OnContinue");
+		Assert.Single(AudioController.Instance.GetPlayed, audio => audio.id == "item_up");
 		Play.Do("wait 2");
 		Assert.Equal("Stage01", SceneManager.GetActiveScene().name);
 		Play.Start("Home", "prefs Stage01 3", "wait 1", "press Home OnYes", "wait 2");

@@ -101,8 +101,10 @@ public class Stage01Tests {
 		Assert.Equal(new[] { "上段バナー", "下段バナーアップ" }, AdManager.Instance.GetBanners);
 		Play.Do("press ItemManager OnItem 0");
 		Assert.False(M.GetBgObj.GetUpFrame.IsActive);
+		Assert.Null(GameObject.Find("PaintingZoom"));
 		Play.Do("press ToolBar OnUpClose");
 		Assert.True(M.GetBgObj.GetUpFrame.IsActive);
+		Assert.NotNull(GameObject.Find("PaintingZoom"));
 		Assert.Equal("廊下の絵画", M.StageTag);
 		Play.Do("press Manager AllBgUpClose");
 		Assert.False(M.IsBgUp);

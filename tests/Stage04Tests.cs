@@ -30,6 +30,12 @@ public class Stage04Tests {
 	}
 
 	[Fact]
+	public void WarehouseIsOpenWithoutADoorFromStage04() {
+		Script.Stage("Stage04", "press Manager OnMoveWarehouse");
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void RodShownWithTheBoxHeldGoesIntoTheBox() {
 		Script.Stage("Stage04", Gather + "|press ToolBar OnUpClose|press ItemManager OnItem 1|tap 棒");
 		Assert.Equal("マッチ箱", M.GetUpScreen.GetUpObjTag);
